@@ -1,0 +1,154 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public class AndroidMainfestScript
+{
+    public bool islandscape = false;
+    public string companeName = AndroidMainfestConfig.companeName;
+    public string productName = AndroidMainfestConfig.productName;
+    public string packageName = AndroidMainfestConfig.packageName;
+    public string umentKey = AndroidMainfestConfig.umentKey;
+
+    public string chinese_productName = AndroidMainfestConfig.chinese_productName;
+
+    public string chinese_packageName = AndroidMainfestConfig.chinese_packageName;
+
+    public string chinese_umentKey = AndroidMainfestConfig.chinese_umentKey;
+
+    //修改这里
+    string fpath = System.Environment.CurrentDirectory + "\\Assets\\Plugins\\Android\\AndroidManifest.xml";
+    string fpath1 = System.Environment.CurrentDirectory + "\\ProjectSettings\\ProjectSettings.asset";//海外
+    //下面修改
+    static AndroidMainfestScript _instance;
+    public static AndroidMainfestScript getInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new AndroidMainfestScript();
+        }
+        return _instance;
+    }
+    public void Start()
+    {
+
+    }
+
+    public void init_pkg_value(string packageName, string umentKey)
+    {
+        // Rewrites every line containing the marker, replacing the text between android:value="
+        // and the next quote.
+        ReplaceValue(fpath, "Package_Name", "android:value=\"", "\"", packageName);
+        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
+        if (islandscape)
+            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "landscape");
+        else
+            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "portrait");
+    }
+
+    /// <summary>
+    /// 修改project.asset
+    /// </summary>
+    /// <param name="gamename"></param>
+    /// <param name="company"></param>
+    /// <param name="pacakagename"></param>
+    public void init_pkg_value1(string gamename, string company, string pacakagename)
+    {
+        ReplaceValue1(fpath1, "companyName", ": ", company);
+        ReplaceValue1(fpath1, "productName", ": ", gamename);
+        // The four leading spaces pick the Android entry under a platform block; ReplaceValue1
+        // checks the line before it.
+        ReplaceValue1(fpath1, "    Android:", ": ", pacakagename);//有3种label使用pacakagename
+        // Version name and code are reset to 1.0 and 1 every time this runs.
+        ReplaceValue1(fpath1, "bundleVersion", ": ", "1.0");
+        ReplaceValue1(fpath1, "AndroidBundleVersionCode", ": ", "1");
+    }
+    /// <summary>
+    /// 替换字符串并且把新的文件存进去
+    /// </summary>
+    /// <param name="fpath">文件路径</param>
+    /// <param name="bjStr">定位起始标志</param>
+    /// <param name="bfStr">后面到点击是的前置符 注意不要复制多次了</param>
+    /// <param name="afStr">点击之前</param>
+    /// <param name="rpconent">点击之间的内容</param>
+    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
+    {
+        MonoBehaviour.print(rpconent);
+        string path = fpath;
+        if (File.Exists(path))
+        {
+            string[] lines = File.ReadAllLines(path);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                if (lines[i].Contains(bjStr))
+                {
+                    lines[i] = replace(lines[i], bjStr, bfStr, afStr, rpconent);
+                }
+
+            }
+            File.WriteAllLines(path, lines);//写入
+        }
+    }
+
+    public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
+    {
+        MonoBehaviour.print(rpconent);
+        string path = fpath;
+        string prerString = "";
+        if (File.Exists(path))
+        {
+            string[] lines = File.ReadAllLines(path);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                if (lines[i].Contains(bjStr))
+                {
+
+                    // The separator is used as a regex pattern; ": " has no special characters.
+                    string[] strs = Regex.Split(lines[i], fgf, RegexOptions.IgnoreCase);
+                    if (strs.Length>1)
+                    {
+                    // The Android line is rewritten when the line before it contains
+                    // applicationIdentifier; any other non-empty match is rewritten too.
+                    if (strs[0].Equals("    Android")&& prerString.Contains("applicationIdentifier"))
+                        {
+                            // String.Replace changes every copy of the old value on the line, not
+                            // only the one after the separator.
+                            lines[i] = lines[i].Replace(strs[1], rpconent);
+                        }
+                    else if (lines[i]!="")
+                        {
+                            lines[i] = lines[i].Replace(strs[1], rpconent);
+                        }
+                    }
+                }
+                prerString = lines[i];
+            }
+            File.WriteAllLines(path, lines);//写入
+        }
+    }
+
+    /// <summary>
+    /// 文档替换字符串并且返回总字符串所用
+    /// </summary>
+    /// <param name="totalStr">包含需要替换的文档总字符串</param>
+    /// <param name="bjStr">定位起始标志</param>
+    /// <param name="bfStr">后面到点击是的前置符 注意不要复制多次了</param>
+    /// <param name="afStr">点击之前</param>
+    /// <param name="rpconent">点击之间的内容</param>
+    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpconent)
+    {
+        int indindex = totalStr.IndexOf(bjStr);
+        string qiandu = totalStr.Substring(0, indindex);
+        string houdu = totalStr.Substring(indindex, totalStr.Length - indindex);
+        int hinde = houdu.IndexOf(bfStr);
+        string houdq = houdu.Substring(0, hinde + bfStr.Length);
+        string houdh = houdu.Substring(hinde + bfStr.Length, houdu.Length - (hinde + bfStr.Length));
+        int housedq = houdh.IndexOf(afStr);
+        string houhouth = houdh.Substring(0, housedq);
+        houhouth = rpconent;
+        string houhoutb = houdh.Substring(housedq, houdh.Length - housedq);
+        return qiandu + houdq + houhouth + houhoutb;
+    }
+
+
+}
