@@ -70,6 +70,20 @@ public class ADManager : MonoBehaviour {
         {
             isGuoNei = true;
         }
+        // Writes the orientation and the names for this locale into the Android project files.
+        islandscape = screenOrientation == screenO.landscape;
+        AndroidMainfestScript ams = AndroidMainfestScript.getInstance();
+        ams.islandscape = islandscape;
+        if (isGuoNei)
+        {
+            ams.init_pkg_value(ams.chinese_packageName, ams.chinese_umentKey);
+            ams.init_pkg_value1(ams.chinese_productName, ams.companeName, ams.chinese_packageName);
+        }
+        else
+        {
+            ams.init_pkg_value(ams.packageName, ams.umentKey);
+            ams.init_pkg_value1(ams.productName, ams.companeName, ams.packageName);
+        }
     }
     void Start()
     {

@@ -17,8 +17,8 @@ public class AndroidMainfestScript
     public string chinese_umentKey = AndroidMainfestConfig.chinese_umentKey;
 
     //修改这里
-    string fpath = System.Environment.CurrentDirectory + "\\Assets\\Plugins\\Android\\AndroidManifest.xml";
-    string fpath1 = System.Environment.CurrentDirectory + "\\ProjectSettings\\ProjectSettings.asset";//海外
+    string fpath = Path.Combine(System.Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
+    string fpath1 = Path.Combine(System.Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");//海外
     //下面修改
     static AndroidMainfestScript _instance;
     public static AndroidMainfestScript getInstance()
