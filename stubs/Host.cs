@@ -57,7 +57,7 @@ namespace UnityEngine
             Time.deltaTime = Time.smoothDeltaTime = frame * Time.timeScale;
             foreach (MonoBehaviour m in Scripts())
             {
-                if (m.awoken && !m.started && Live(m))
+                if (m.awoken && !m.started && Live(m) && !doomed.Contains(m.gameObject))
                 {
                     m.started = true;
                     Call(m, "Start");
