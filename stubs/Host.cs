@@ -98,7 +98,7 @@ namespace UnityEngine
             Input.held = Input.down = false;
         }
 
-        internal static IEnumerable<GameObject> Live() => objects.Where(g => g.inScene && g.activeInHierarchy).ToList();
+        internal static List<GameObject> Live() => objects.Where(g => g.inScene && g.activeInHierarchy).ToList();
         static List<MonoBehaviour> Scripts() => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         static bool Live(MonoBehaviour m) => !m.Gone && m.gameObject.activeInHierarchy;
 
@@ -218,7 +218,7 @@ namespace UnityEngine
         /// </summary>
         static void Physics()
         {
-            List<GameObject> live = Live().ToList();
+            List<GameObject> live = Live();
             foreach (Rigidbody b in live.SelectMany(g => g.components.OfType<Rigidbody>()).Where(b => !b.isKinematic))
             {
                 if (b.useGravity) b.velocity.y -= 9.81f * step;
