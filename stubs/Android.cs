@@ -22,18 +22,8 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args) => (T)Invoke(methodName, args);
 
-        protected object Invoke(string methodName, object[] args)
-        {
-            try
-            {
-                return type.GetMethod(methodName).Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
-        }
+        protected object Invoke(string methodName, object[] args) =>
+            type.GetMethod(methodName).Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 
         public void Dispose() { }
     }

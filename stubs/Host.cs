@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -130,14 +129,7 @@ namespace UnityEngine
         {
             MethodInfo method = m.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (method == null) return;
-            try
-            {
-                method.Invoke(m, method.GetParameters().Length == 0 ? null : new[] { arg });
-            }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            method.Invoke(m, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : new[] { arg }, null);
         }
 
         internal static void Later(MonoBehaviour owner, float seconds, Action run) => timers.Add(new Timer { owner = owner, left = seconds, run = run });
@@ -184,9 +176,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (loaded)
-                foreach (Transform t in copy.transform.GetComponentsInChildren<Transform>(false))
-                    foreach (MonoBehaviour m in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Wake(m);
+            if (loaded) Activate(copy, true);
             return copy;
         }
 

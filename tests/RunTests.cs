@@ -164,14 +164,12 @@ public class RunTests : Scene
         Assert.False(ui.counter_text.gameObject.activeSelf);
         Assert.Equal("2.50", ui.money_text.text);
         Assert.Equal(2.5f, PlayerPrefs.GetFloat("money"));
-        Assert.Equal(new Vector3(0, 30, 40), FindCam().transform.position);
+        Assert.Equal(new Vector3(0, 30, 40), Object.FindObjectOfType<CamFollow>().transform.position);
         Transform column = player.pos_coin_finish.transform;
         Assert.Equal(player.list_coin_finish.Count, column.childCount);
         Assert.Equal(new[] { 22f, 26.5f, 31f }, Enumerable.Range(0, 3).Select(i => column.GetChild(i).localPosition.y));
         Assert.All(player.list_coin_finish, c => Assert.Equal(column, c.transform.parent.parent));
     }
-
-    static CamFollow FindCam() => Object.FindObjectOfType<CamFollow>();
 
     [Fact]
     public void The_finish_column_has_at_most_40_slots()
