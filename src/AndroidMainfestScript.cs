@@ -107,7 +107,7 @@ public class AndroidMainfestScript
                     string[] strs = Regex.Split(lines[i], fgf, RegexOptions.IgnoreCase);
                     if (strs.Length>1)
                     {
-                    // The Android line is rewritten when the line before it contains
+                    // The Android line is rewritten only when the line before it contains
                     // applicationIdentifier; any other non-empty match is rewritten too.
                     if (strs[0].Equals("    Android")&& prerString.Contains("applicationIdentifier"))
                         {
@@ -115,7 +115,7 @@ public class AndroidMainfestScript
                             // only the one after the separator.
                             lines[i] = lines[i].Replace(strs[1], rpconent);
                         }
-                    else if (lines[i]!="")
+                    else if (lines[i]!="" && !strs[0].Equals("    Android"))
                         {
                             lines[i] = lines[i].Replace(strs[1], rpconent);
                         }

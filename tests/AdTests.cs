@@ -202,12 +202,12 @@ public class AdTests : Scene
         Directory.CreateDirectory(Path.GetDirectoryName(manifest));
         Directory.CreateDirectory("ProjectSettings");
         File.WriteAllText(manifest, "<activity android:screenOrientation=\"x\" />\n<meta-data android:name=\"Package_Name\" android:value=\"x\" />\n<meta-data android:name=\"UMENG_APPKEY\" android:value=\"x\" />\n");
-        File.WriteAllText(settings, "  companyName: x\n  productName: x\n  bundleVersion: 2.3\n  applicationIdentifier:\n    Android: x\n  AndroidBundleVersionCode: 7\n");
+        File.WriteAllText(settings, "  companyName: x\n  productName: x\n  bundleVersion: 2.3\n  applicationIdentifier:\n    Android: x\n  scriptingBackend:\n    Android: 1\n  AndroidBundleVersionCode: 7\n");
         ads.Locale_area = area;
         ads.screenOrientation = orientation;
         Host.Frame();
         Assert.Equal($"<activity android:screenOrientation=\"{screen}\" />\n<meta-data android:name=\"Package_Name\" android:value=\"{package}\" />\n<meta-data android:name=\"UMENG_APPKEY\" android:value=\"aaaaaaaaaaa\" />\n", File.ReadAllText(manifest));
-        Assert.Equal($"  companyName: aaaaaaaaaaa\n  productName: aaaaaaaaaaa\n  bundleVersion: 1.0\n  applicationIdentifier:\n    Android: {package}\n  AndroidBundleVersionCode: 1\n", File.ReadAllText(settings));
+        Assert.Equal($"  companyName: aaaaaaaaaaa\n  productName: aaaaaaaaaaa\n  bundleVersion: 1.0\n  applicationIdentifier:\n    Android: {package}\n  scriptingBackend:\n    Android: 1\n  AndroidBundleVersionCode: 1\n", File.ReadAllText(settings));
         Assert.Equal(orientation == ADManager.screenO.landscape, ADManager.islandscape);
     }
 }
