@@ -654,16 +654,21 @@ public class Player : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
         is_final = true;
+        // With no finish coins there is nothing to drop, so the round ends here.
+        if (list_coin_finish.Count == 0)
+        {
+            win_final();
+        }
 
     }
     /// <summary>
     /// Shows the win screen once cnt_total reaches fmax; fmax is 40 when there are at least 40
-    /// finish coins and 0 otherwise, so with fewer coins the first hit ends the round.
+    /// finish coins and the number of finish coins otherwise, so every coin gets its hit.
     /// </summary>
     public void win_final()
     {
         cnt_total++;
-        int fmax = 0;
+        int fmax = list_coin_finish.Count;
         if(list_coin_finish.Count >= 40)
         {
             fmax = 40;

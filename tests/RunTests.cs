@@ -180,11 +180,12 @@ public class RunTests : Scene
     }
 
     [Theory]
-    [InlineData(2f, 1)]
-    [InlineData(30f, 40)]
-    public void J7_coins_drop_into_the_zones_until_the_win(float counter, int hits)
+    [InlineData(2f)]
+    [InlineData(30f)]
+    public void J7_coins_drop_into_the_zones_until_the_win(float counter)
     {
         Finish(counter);
+        int hits = System.Math.Min(player.list_coin_finish.Count, 40);
         Program.Drag(450, 9, false);
         Assert.Equal(9, player.pos_coin_finish.transform.position.x, 3);
         Host.Play(0.8f);
