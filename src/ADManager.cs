@@ -185,12 +185,12 @@ public class ADManager : MonoBehaviour {
                 showBanner();
             }
         }
-        // Overseas builds also push an insert every inserttime seconds, still limited by the
-        // insertTimeCount spacing.
+        // Overseas builds also push an insert every hasInsert_Seconds_time seconds, still limited
+        // by the insertTimeCount spacing.
         if (!isGuoNei && hasInsert_Seconds)//海外插屏
         {
             insertcount += Time.unscaledDeltaTime;
-            if (insertcount >= inserttime)
+            if (insertcount >= hasInsert_Seconds_time)
             {
                 insertcount = 0;
                 showInsert();
@@ -206,8 +206,8 @@ public class ADManager : MonoBehaviour {
             times[key] -= Time.unscaledDeltaTime;
             if (times[keys[i]] <= 0)
             {
-                keys[i]();
                 times.Remove(keys[i]);
+                keys[i]();
             }
         }
     }
@@ -330,8 +330,10 @@ public class ADManager : MonoBehaviour {
     /// </summary>
     public void showVideo(ADCallback adc, int index)
     {
-        // Clears the Action form so onVideoComplete reports through adc instead.
+        // Clears the Action form and its failure callback so the video callbacks report through adc
+        // instead.
         action = null;
+        falsecb = null;
         print("==showVideo==");
         ADIndex = index;
         adcallback = adc;

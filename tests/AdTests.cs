@@ -17,7 +17,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J9_one_instance_a_bottom_banner_every_25_s_and_an_overseas_insert_every_60_s()
+    public void J9_one_instance_a_bottom_banner_every_25_s_and_an_overseas_insert_every_30_s()
     {
         UnityMainActivity.ggtype = 1;
         Host.Frame();
@@ -32,7 +32,7 @@ public class AdTests : Scene
         Host.Play(25);
         Assert.Equal(2, Shown("banner"));
         Assert.Equal(0, Shown("insert"));
-        Host.Play(35);
+        Host.Play(5);
         Assert.Equal(1, Shown("insert"));
     }
 
@@ -134,7 +134,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J12_a_timeout_runs_once_after_its_real_seconds()
+    public void J12_a_timeout_runs_once_after_its_real_seconds_and_can_set_itself_again()
     {
         Host.Frame();
         int runs = 0;
@@ -144,6 +144,11 @@ public class AdTests : Scene
         Assert.Equal(0, runs);
         Host.Play(2);
         Assert.Equal(1, runs);
+        System.Action again = null;
+        again = () => { runs++; ads.setTimeOut(again, 1); };
+        ads.setTimeOut(again, 1);
+        Host.Play(2.5f);
+        Assert.Equal(3, runs);
     }
 
     [Fact]
