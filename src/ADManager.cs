@@ -149,7 +149,6 @@ public class ADManager : MonoBehaviour {
     float bjgcount;
     float insertcount = 0;//插屏设置间隔差
     float bannertimejg = 25;//banner延迟时间
-    float inserttime = 60;//插屏间隔
     GameObject insertobj;
     GameObject banerobj;
     GameObject videoobj;
