@@ -17,7 +17,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J9_one_instance_a_bottom_banner_every_25_s_and_an_overseas_insert_every_30_s()
+    public void one_instance_a_bottom_banner_every_25_s_and_an_overseas_insert_every_30_s()
     {
         UnityMainActivity.ggtype = 1;
         Host.Frame();
@@ -40,7 +40,7 @@ public class AdTests : Scene
     [InlineData(ADManager.gnhw.CN, 1, 60)]
     [InlineData(ADManager.gnhw.APP, 2, 20)]
     [InlineData(ADManager.gnhw.CN, 3, 1)]
-    public void J9_at_home_the_logo_shows_for_2_5_s_and_inserts_are_spaced_by_ggtype(ADManager.gnhw area, int ggtype, float spacing)
+    public void at_home_the_logo_shows_for_2_5_s_and_inserts_are_spaced_by_ggtype(ADManager.gnhw area, int ggtype, float spacing)
     {
         UnityMainActivity.ggtype = ggtype;
         ads.Locale_area = area;
@@ -60,7 +60,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J10_ads_reach_the_activity_but_not_when_paid_off_or_with_ggtype_0()
+    public void ads_reach_the_activity_but_not_when_paid_off_or_with_ggtype_0()
     {
         Host.Frame();
         Action showAll = () =>
@@ -83,7 +83,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J10_an_insert_after_a_pause_counts_real_time()
+    public void an_insert_after_a_pause_counts_real_time()
     {
         Host.Frame();
         ads.ShowInsertOfPause(1, true);
@@ -95,7 +95,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J11_a_rewarded_video_answers_the_callback_with_its_index_and_toasts_in_the_locale()
+    public void a_rewarded_video_answers_the_callback_with_its_index_and_toasts_in_the_locale()
     {
         ads.Locale_area = ADManager.gnhw.CN;
         Host.Frame();
@@ -110,7 +110,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J11_failure_and_close_reach_both_callbacks_and_ggtype_0_or_paid_rewards_at_once()
+    public void failure_and_close_reach_both_callbacks_and_ggtype_0_or_paid_rewards_at_once()
     {
         Host.Frame();
         Recorder recorder = new Recorder();
@@ -134,7 +134,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J12_a_timeout_runs_once_after_its_real_seconds_and_can_set_itself_again()
+    public void a_timeout_runs_once_after_its_real_seconds_and_can_set_itself_again()
     {
         Host.Frame();
         int runs = 0;
@@ -152,7 +152,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J13_platform_calls_reach_the_activity_and_its_answers_come_back()
+    public void platform_calls_reach_the_activity_and_its_answers_come_back()
     {
         Host.Frame();
         bool entered = false, exited = false;
@@ -171,7 +171,7 @@ public class AdTests : Scene
     }
 
     [Fact]
-    public void J14_enabling_asks_for_an_insert_once_the_count_reaches_startAdtime()
+    public void enabling_asks_for_an_insert_once_the_count_reaches_startAdtime()
     {
         Host.Frame();
         ads.startAdtime = int.MaxValue;
@@ -189,7 +189,7 @@ public class AdTests : Scene
     [Theory]
     [InlineData(0, false)]
     [InlineData(2, true)]
-    public void J15_an_ad_icon_hides_itself_when_ads_are_off(int ggtype, bool shown)
+    public void an_ad_icon_hides_itself_when_ads_are_off(int ggtype, bool shown)
     {
         UnityMainActivity.ggtype = ggtype;
         ads.Locale_area = ADManager.gnhw.CN;
@@ -200,7 +200,7 @@ public class AdTests : Scene
     [Theory]
     [InlineData(ADManager.gnhw.EN, ADManager.screenO.landscape, "aaaaaaaaaaa", "landscape")]
     [InlineData(ADManager.gnhw.CN, ADManager.screenO.portrait, "com.ttt.ttt", "portrait")]
-    public void J20_each_run_writes_the_names_and_orientation_into_the_android_files(ADManager.gnhw area, ADManager.screenO orientation, string package, string screen)
+    public void each_run_writes_the_names_and_orientation_into_the_android_files(ADManager.gnhw area, ADManager.screenO orientation, string package, string screen)
     {
         string manifest = Path.Combine("Assets", "Plugins", "Android", "AndroidManifest.xml");
         string settings = Path.Combine("ProjectSettings", "ProjectSettings.asset");

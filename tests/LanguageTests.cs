@@ -8,7 +8,7 @@ public class LanguageTests : Scene
     static GameObject Named(string name) => LanguageManager._instance.transform.Find(name).gameObject;
 
     [Fact]
-    public void J16_the_loading_cover_hides_after_2_s()
+    public void the_loading_cover_hides_after_2_s()
     {
         Host.Play(1.9f);
         Assert.NotNull(GameObject.Find("loading"));
@@ -21,7 +21,7 @@ public class LanguageTests : Scene
     [InlineData(SystemLanguage.ChineseSimplified, Chinese_show.showType.chinese_show, true)]
     [InlineData(SystemLanguage.English, Chinese_show.showType.english_show, true)]
     [InlineData(SystemLanguage.Chinese, Chinese_show.showType.english_show, false)]
-    public void J17_objects_show_by_language_at_start_and_on_each_enable(SystemLanguage language, Chinese_show.showType type, bool shown)
+    public void objects_show_by_language_at_start_and_on_each_enable(SystemLanguage language, Chinese_show.showType type, bool shown)
     {
         Application.systemLanguage = language;
         GameObject tip = GameObject.Find("chinese_tip");
@@ -38,7 +38,7 @@ public class LanguageTests : Scene
     [InlineData(SystemLanguage.ChineseTraditional, false, "Start")]
     [InlineData(SystemLanguage.ChineseTraditional, true, "开始游戏")]
     [InlineData(SystemLanguage.English, false, "开始游戏")]
-    public void J18_items_are_translated_when_the_language_differs_from_the_scene(SystemLanguage language, bool isChinese, string text)
+    public void items_are_translated_when_the_language_differs_from_the_scene(SystemLanguage language, bool isChinese, string text)
     {
         Application.systemLanguage = language;
         LanguageManager manager = GameObject.Find("LanguageManager").GetComponent<LanguageManager>();
@@ -57,7 +57,7 @@ public class LanguageTests : Scene
     }
 
     [Fact]
-    public void J19_the_export_lists_each_distinct_non_numeric_text_once()
+    public void the_export_lists_each_distinct_non_numeric_text_once()
     {
         Directory.CreateDirectory("E:");
         File.WriteAllText("E:/languageconfig.txt", "old\n");

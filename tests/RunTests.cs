@@ -5,7 +5,7 @@ using Xunit;
 public class RunTests : Scene
 {
     [Fact]
-    public void J1_start_shows_half_a_unit_and_the_tap_sets_the_runner_going()
+    public void start_shows_half_a_unit_and_the_tap_sets_the_runner_going()
     {
         Host.Play(0.1f);
         Assert.Equal("0.50", ui.counter_text.text);
@@ -18,7 +18,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void J2_dragging_steers_within_13_and_narrows_the_stack_at_either_edge()
+    public void dragging_steers_within_13_and_narrows_the_stack_at_either_edge()
     {
         player.speed_player = 0;
         Host.Frame();
@@ -35,7 +35,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void J3_pickups_add_their_value_rebuild_the_stack_and_are_destroyed()
+    public void pickups_add_their_value_rebuild_the_stack_and_are_destroyed()
     {
         Host.Frame();
         ui.start_game();
@@ -74,7 +74,7 @@ public class RunTests : Scene
     [InlineData(type_operation.rdm_taxes, 25, 4f, 5f)]
     [InlineData(type_operation.tr, 0, 0.5f, 2.5f)]
     [InlineData(type_operation.fls, 0, 3f, 1f)]
-    public void J4_each_gate_works_once(type_operation type, int number, float start, float expected)
+    public void each_gate_works_once(type_operation type, int number, float start, float expected)
     {
         Host.Frame();
         player.counter = start;
@@ -114,7 +114,7 @@ public class RunTests : Scene
     [InlineData(type_operation.div, 2, 0f)]
     [InlineData(type_operation.taxes, 100, 0.5f)]
     [InlineData(type_operation.fls, 0, 0.5f)]
-    public void J5_a_counter_at_or_below_zero_loses(type_operation type, int number, float start)
+    public void a_counter_at_or_below_zero_loses(type_operation type, int number, float start)
     {
         Host.Frame();
         ui.start_game();
@@ -131,7 +131,7 @@ public class RunTests : Scene
     [InlineData("wall", true)]
     [InlineData("devil", true)]
     [InlineData("devil", false)]
-    public void J5_hazards_and_an_active_devil_stop_the_run(string tag, bool active)
+    public void hazards_and_an_active_devil_stop_the_run(string tag, bool active)
     {
         Host.Frame();
         ui.start_game();
@@ -148,7 +148,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void J6_the_finish_waits_on_the_tip_panel_then_banks_the_counter_and_builds_the_column()
+    public void the_finish_waits_on_the_tip_panel_then_banks_the_counter_and_builds_the_column()
     {
         Host.Frame();
         ui.start_game();
@@ -182,7 +182,7 @@ public class RunTests : Scene
     [Theory]
     [InlineData(2f)]
     [InlineData(30f)]
-    public void J7_coins_drop_into_the_zones_until_the_win(float counter)
+    public void coins_drop_into_the_zones_until_the_win(float counter)
     {
         Finish(counter);
         int hits = System.Math.Min(player.list_coin_finish.Count, 40);
@@ -199,7 +199,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void J8_a_completed_double_video_makes_the_next_coin_pay_twice()
+    public void a_completed_double_video_makes_the_next_coin_pay_twice()
     {
         Host.Frame();
         player.counter = 1.5f;
