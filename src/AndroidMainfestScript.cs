@@ -17,8 +17,8 @@ public class AndroidMainfestScript
     public string chinese_umentKey = AndroidMainfestConfig.chinese_umentKey;
 
     //修改这里
-    string fpath = Path.Combine(System.Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
-    string fpath1 = Path.Combine(System.Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");//海外
+    string manifestPath = Path.Combine(System.Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
+    string settingsPath = Path.Combine(System.Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");//海外
     //下面修改
     static AndroidMainfestScript _instance;
     public static AndroidMainfestScript getInstance()
@@ -38,12 +38,12 @@ public class AndroidMainfestScript
     {
         // Rewrites every line containing the marker, replacing the text between android:value="
         // and the next quote.
-        ReplaceValue(fpath, "Package_Name", "android:value=\"", "\"", packageName);
-        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
+        ReplaceValue(manifestPath, "Package_Name", "android:value=\"", "\"", packageName);
+        ReplaceValue(manifestPath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
         if (islandscape)
-            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "landscape");
+            ReplaceValue(manifestPath, "android:screenOrientation", "\"", "\"", "landscape");
         else
-            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "portrait");
+            ReplaceValue(manifestPath, "android:screenOrientation", "\"", "\"", "portrait");
     }
 
     /// <summary>
@@ -54,14 +54,14 @@ public class AndroidMainfestScript
     /// <param name="pacakagename"></param>
     public void init_pkg_value1(string gamename, string company, string pacakagename)
     {
-        ReplaceValue1(fpath1, "companyName", ": ", company);
-        ReplaceValue1(fpath1, "productName", ": ", gamename);
+        ReplaceValue1(settingsPath, "companyName", ": ", company);
+        ReplaceValue1(settingsPath, "productName", ": ", gamename);
         // The four leading spaces pick the Android entry under a platform block; ReplaceValue1
         // checks the line before it.
-        ReplaceValue1(fpath1, "    Android:", ": ", pacakagename);//有3种label使用pacakagename
+        ReplaceValue1(settingsPath, "    Android:", ": ", pacakagename);//有3种label使用pacakagename
         // Version name and code are reset to 1.0 and 1 every time this runs.
-        ReplaceValue1(fpath1, "bundleVersion", ": ", "1.0");
-        ReplaceValue1(fpath1, "AndroidBundleVersionCode", ": ", "1");
+        ReplaceValue1(settingsPath, "bundleVersion", ": ", "1.0");
+        ReplaceValue1(settingsPath, "AndroidBundleVersionCode", ": ", "1");
     }
     /// <summary>
     /// 替换字符串并且把新的文件存进去
@@ -74,10 +74,9 @@ public class AndroidMainfestScript
     public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string path = fpath;
-        if (File.Exists(path))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -86,18 +85,17 @@ public class AndroidMainfestScript
                 }
 
             }
-            File.WriteAllLines(path, lines);//写入
+            File.WriteAllLines(fpath, lines);//写入
         }
     }
 
     public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string path = fpath;
-        string prerString = "";
-        if (File.Exists(path))
+        string previousLine = "";
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -109,7 +107,7 @@ public class AndroidMainfestScript
                     {
                     // The Android line is rewritten only when the line before it contains
                     // applicationIdentifier; any other non-empty match is rewritten too.
-                    if (strs[0].Equals("    Android")&& prerString.Contains("applicationIdentifier"))
+                    if (strs[0].Equals("    Android")&& previousLine.Contains("applicationIdentifier"))
                         {
                             // String.Replace changes every copy of the old value on the line, not
                             // only the one after the separator.
@@ -121,9 +119,9 @@ public class AndroidMainfestScript
                         }
                     }
                 }
-                prerString = lines[i];
+                previousLine = lines[i];
             }
-            File.WriteAllLines(path, lines);//写入
+            File.WriteAllLines(fpath, lines);//写入
         }
     }
 
@@ -137,17 +135,15 @@ public class AndroidMainfestScript
     /// <param name="rpconent">点击之间的内容</param>
     public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpconent)
     {
-        int indindex = totalStr.IndexOf(bjStr);
-        string qiandu = totalStr.Substring(0, indindex);
-        string houdu = totalStr.Substring(indindex, totalStr.Length - indindex);
-        int hinde = houdu.IndexOf(bfStr);
-        string houdq = houdu.Substring(0, hinde + bfStr.Length);
-        string houdh = houdu.Substring(hinde + bfStr.Length, houdu.Length - (hinde + bfStr.Length));
-        int housedq = houdh.IndexOf(afStr);
-        string houhouth = houdh.Substring(0, housedq);
-        houhouth = rpconent;
-        string houhoutb = houdh.Substring(housedq, houdh.Length - housedq);
-        return qiandu + houdq + houhouth + houhoutb;
+        int markerIndex = totalStr.IndexOf(bjStr);
+        string beforeMarker = totalStr.Substring(0, markerIndex);
+        string fromMarker = totalStr.Substring(markerIndex, totalStr.Length - markerIndex);
+        int prefixIndex = fromMarker.IndexOf(bfStr);
+        string throughPrefix = fromMarker.Substring(0, prefixIndex + bfStr.Length);
+        string afterPrefix = fromMarker.Substring(prefixIndex + bfStr.Length, fromMarker.Length - (prefixIndex + bfStr.Length));
+        int suffixIndex = afterPrefix.IndexOf(afStr);
+        string fromSuffix = afterPrefix.Substring(suffixIndex, afterPrefix.Length - suffixIndex);
+        return beforeMarker + throughPrefix + rpconent + fromSuffix;
     }
 
 
