@@ -115,11 +115,10 @@ public class ADManager : MonoBehaviour {
         videoobj = transform.Find("Canvas_AD").Find("ADTest").Find("videoTest").gameObject;
         fullScreenVideo = transform.Find("Canvas_AD").Find("ADTest").Find("InsertVideo").gameObject;
         entergameCenter = transform.Find("Canvas_AD").Find("ADTest").Find("gameCenterDialog").gameObject;
-        float height = Screen.height;
         float hei = banerobj.GetComponent<RectTransform>().rect.height;
         // Puts the banner's centre half its height above the bottom, so its lower edge sits on the
         // screen edge.
-        banerobj.transform.position = new Vector3(banerobj.transform.position.x, 0 + hei / 2, banerobj.transform.position.z);
+        banerobj.transform.position = new Vector3(banerobj.transform.position.x, hei / 2, banerobj.transform.position.z);
         if (!isApplication)
         {
             if (isGuoNei)
@@ -201,7 +200,6 @@ public class ADManager : MonoBehaviour {
         for (int i = 0; i < keys.Count; i++)
         {
             Action key = keys[i];
-            float hp = times[keys[i]];
             times[key] -= Time.unscaledDeltaTime;
             if (times[keys[i]] <= 0)
             {

@@ -210,11 +210,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => values[key] = value;
     }
 
-    public static class Screen
-    {
-        public static int height = 1920;
-    }
-
     public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English }
 
     public static class Application
