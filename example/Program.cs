@@ -79,7 +79,7 @@ public static class Program
         Transform test = Make("ADTest", canvas).transform;
         foreach (string name in new[] { "native", "InsertTest", "videoTest", "InsertVideo", "gameCenterDialog" }) Make(name, test);
         Make("bannerTest", test, 0, 500).AddComponent<RectTransform>().rect = new Rect(0, 0, 720, 100);
-        ads.AddComponent<ADManager>().Locale_area = ADManager.gnhw.EN;
+        ads.AddComponent<ADManager>().Locale_area = ADManager.LocaleArea.EN;
 
         Transform ui = Make("Canvas").transform;
         UiManager manager = ui.gameObject.AddComponent<UiManager>();

@@ -10,7 +10,7 @@ public class ADManager : MonoBehaviour {
 
     [HideInInspector]
     public string calssl = "com.game.common.UnityMainActivity";
-    public enum gnhw { EN, CN, APP }
+    public enum LocaleArea { EN, CN, APP }
     public enum screenO
     {
         landscape,//横屏
@@ -30,7 +30,7 @@ public class ADManager : MonoBehaviour {
     public int startAdtime = 0;
     Dictionary<Action, float> times = new Dictionary<Action, float>();
     [Tooltip("国家地区，cn：国内，en：海外，app应用")]
-    public gnhw Locale_area;
+    public LocaleArea Locale_area;
     [HideInInspector]
     public bool isGuoNei = false;
     [Tooltip("是否开启自动弹插屏")]
@@ -61,7 +61,7 @@ public class ADManager : MonoBehaviour {
         }
         DontDestroyOnLoad(this.gameObject);
         // Only EN counts as overseas; CN and APP both set isGuoNei to true.
-        if (Locale_area == gnhw.EN)
+        if (Locale_area == LocaleArea.EN)
         {
             isGuoNei = false;
 

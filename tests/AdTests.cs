@@ -37,10 +37,10 @@ public class AdTests : Scene
     }
 
     [Theory]
-    [InlineData(ADManager.gnhw.CN, 1, 60)]
-    [InlineData(ADManager.gnhw.APP, 2, 20)]
-    [InlineData(ADManager.gnhw.CN, 3, 1)]
-    public void at_home_the_logo_shows_for_2_5_s_and_inserts_are_spaced_by_ggtype(ADManager.gnhw area, int ggtype, float spacing)
+    [InlineData(ADManager.LocaleArea.CN, 1, 60)]
+    [InlineData(ADManager.LocaleArea.APP, 2, 20)]
+    [InlineData(ADManager.LocaleArea.CN, 3, 1)]
+    public void at_home_the_logo_shows_for_2_5_s_and_inserts_are_spaced_by_ggtype(ADManager.LocaleArea area, int ggtype, float spacing)
     {
         UnityMainActivity.ggtype = ggtype;
         ads.Locale_area = area;
@@ -97,7 +97,7 @@ public class AdTests : Scene
     [Fact]
     public void a_rewarded_video_answers_the_callback_with_its_index_and_toasts_in_the_locale()
     {
-        ads.Locale_area = ADManager.gnhw.CN;
+        ads.Locale_area = ADManager.LocaleArea.CN;
         Host.Frame();
         Recorder recorder = new Recorder();
         ads.showVideo(recorder, 7);
@@ -192,15 +192,15 @@ public class AdTests : Scene
     public void an_ad_icon_hides_itself_when_ads_are_off(int ggtype, bool shown)
     {
         UnityMainActivity.ggtype = ggtype;
-        ads.Locale_area = ADManager.gnhw.CN;
+        ads.Locale_area = ADManager.LocaleArea.CN;
         Host.Play(0.1f);
         Assert.Equal(shown, GameObject.Find("ad_icon") != null);
     }
 
     [Theory]
-    [InlineData(ADManager.gnhw.EN, ADManager.screenO.landscape, "aaaaaaaaaaa", "landscape")]
-    [InlineData(ADManager.gnhw.CN, ADManager.screenO.portrait, "com.ttt.ttt", "portrait")]
-    public void each_run_writes_the_names_and_orientation_into_the_android_files(ADManager.gnhw area, ADManager.screenO orientation, string package, string screen)
+    [InlineData(ADManager.LocaleArea.EN, ADManager.screenO.landscape, "aaaaaaaaaaa", "landscape")]
+    [InlineData(ADManager.LocaleArea.CN, ADManager.screenO.portrait, "com.ttt.ttt", "portrait")]
+    public void each_run_writes_the_names_and_orientation_into_the_android_files(ADManager.LocaleArea area, ADManager.screenO orientation, string package, string screen)
     {
         string manifest = Path.Combine("Assets", "Plugins", "Android", "AndroidManifest.xml");
         string settings = Path.Combine("ProjectSettings", "ProjectSettings.asset");
