@@ -298,19 +298,19 @@ public class Player : MonoBehaviour
         // moves the counter by 0.5; multi and div use the number as it is.
         if (other.tag == "opera")
         {
-            OperationType opedr = other.GetComponent<OperationType>();
+            OperationType operation = other.GetComponent<OperationType>();
             // A spent gate is ignored; every gate is marked spent after its first use.
-            if (!opedr.active) return;
-            if(opedr.type == type_operation.increase)
+            if (!operation.active) return;
+            if(operation.type == type_operation.increase)
             {
                 
-                counter += opedr.number / 100f;
+                counter += operation.number / 100f;
                 manage_coins(counter);
                 UiManager.instance.counter_ui(counter);
             }
-            else if(opedr.type == type_operation.decrease)
+            else if(operation.type == type_operation.decrease)
             {
-                counter -= opedr.number / 100f;
+                counter -= operation.number / 100f;
                 manage_coins(counter);
                 // Reaching zero or below loses the run; the counter is still sent to the UI so the
                 // final value shows.
@@ -328,17 +328,17 @@ public class Player : MonoBehaviour
 
                
             }
-            else if(opedr.type == type_operation.multi)
+            else if(operation.type == type_operation.multi)
             {
-                counter *= opedr.number;
+                counter *= operation.number;
                 manage_coins(counter);
                 UiManager.instance.counter_ui(counter);
             }
-            else if(opedr.type == type_operation.div)
+            else if(operation.type == type_operation.div)
             {
                 // Example: 3 through a div 2 gate becomes 1.5, shown as one pair or quad plus two
                 // 0.25 coins.
-                counter /= opedr.number;
+                counter /= operation.number;
                 manage_coins(counter);
                 if (counter <= 0)
                 {
@@ -354,10 +354,10 @@ public class Player : MonoBehaviour
 
 
             }
-            else if(opedr.type == type_operation.taxes)
+            else if(operation.type == type_operation.taxes)
             {
                 // Removes a percentage: 4 through a gate of 25 loses 1, leaving 3.
-                counter -= (counter * opedr.number) / 100;
+                counter -= (counter * operation.number) / 100;
                 manage_coins(counter);
 
                 if (counter <= 0)
@@ -373,16 +373,16 @@ public class Player : MonoBehaviour
                 }
 
             }
-            else if(opedr.type == type_operation.rdm_taxes)
+            else if(operation.type == type_operation.rdm_taxes)
             {
                 // Adds the same kind of percentage instead: 4 through a gate of 25 becomes 5.
-                counter += (counter * opedr.number) / 100;
+                counter += (counter * operation.number) / 100;
                 print("rdm taxes  " + counter);
                 manage_coins(counter);
                 UiManager.instance.counter_ui(counter);
 
             }
-            else if(opedr.type == type_operation.fls)
+            else if(operation.type == type_operation.fls)
             {
                 // fls takes away a flat 2 units and tr adds a flat 2, both without the /100
                 // scaling.
@@ -402,7 +402,7 @@ public class Player : MonoBehaviour
                 }
 
             }
-            else if(opedr.type == type_operation.tr)
+            else if(operation.type == type_operation.tr)
             {
                 counter += 2;
                 manage_coins(counter);
@@ -412,10 +412,10 @@ public class Player : MonoBehaviour
             }
             // Marks the gate spent, along with its linked other_collider when one is set, so that
             // one cannot fire either.
-            opedr.active = false;
-            if(opedr.other_collider != null)
+            operation.active = false;
+            if(operation.other_collider != null)
             {
-                opedr.other_collider.active = false;
+                operation.other_collider.active = false;
             }
             
         }
@@ -519,7 +519,7 @@ public class Player : MonoBehaviour
 
         for(int i = 0;i < cnt_pos_coin;i++)
         {
-            list_coin_finish[i].transform.SetParent(pos_coin_finish.transform.GetChild(i).transform);
+            list_coin_finish[i].transform.SetParent(pos_coin_finish.transform.GetChild(i));
             list_coin_finish[i].transform.localPosition = Vector3.zero;
             // Coins are enlarged and set to a world rotation of 90 degrees about y.
             list_coin_finish[i].transform.localScale = new Vector3(1.15f, 1.15f, 1.15f);
