@@ -25,7 +25,7 @@ public class ItemTransalte : MonoBehaviour
             {
                 t.font= LanguageManager._instance.font;
             }
-            gameObject.GetComponent<Text>().text = transstr;
+            t.text = transstr;
 
         }
         if (gameObject.GetComponent<Image>()&&trancsprite)
