@@ -201,10 +201,10 @@ public class ADManager : MonoBehaviour {
         {
             Action key = keys[i];
             times[key] -= Time.unscaledDeltaTime;
-            if (times[keys[i]] <= 0)
+            if (times[key] <= 0)
             {
-                times.Remove(keys[i]);
-                keys[i]();
+                times.Remove(key);
+                key();
             }
         }
     }
