@@ -5,8 +5,6 @@ using Xunit;
 
 public class LanguageTests : Scene
 {
-    static GameObject Named(string name) => LanguageManager._instance.transform.Find(name).gameObject;
-
     [Fact]
     public void the_loading_cover_hides_after_2_s()
     {
