@@ -51,7 +51,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void The_stack_holds_pairs_or_quads_per_unit_and_the_fraction_in_small_coins_capped_by_the_slots()
+    public void the_stack_holds_pairs_or_quads_per_unit_and_the_fraction_in_small_coins_capped_by_the_slots()
     {
         Host.Frame();
         player.manage_coins(2.3f);
@@ -92,7 +92,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void A_linked_gate_is_spent_with_its_pair_and_a_random_gate_is_tr_or_fls()
+    public void a_linked_gate_is_spent_with_its_pair_and_a_random_gate_is_tr_or_fls()
     {
         Host.Frame();
         OperationType left = Gate(type_operation.multi, 4);
@@ -172,7 +172,7 @@ public class RunTests : Scene
     }
 
     [Fact]
-    public void The_finish_column_has_at_most_40_slots()
+    public void the_finish_column_has_at_most_40_slots()
     {
         Finish(30);
         Assert.Equal(40, player.pos_coin_finish.transform.childCount);
